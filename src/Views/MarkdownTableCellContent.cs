@@ -55,11 +55,11 @@ internal sealed class MarkdownTableCellContent
                 case ListBlock list:
                     var number = int.TryParse (list.OrderedStart, out var start) ? start : 1;
 
-                    foreach (Block item in list)
+                    foreach (ListItemBlock item in list)
                     {
                         var marker = list.IsOrdered ? $"{number++}{list.OrderedDelimiter} " : "• ";
                         var itemCount = blocks.Count;
-                        AddBlocks ((ContainerBlock)item, prefix + marker, continuation + new string (' ', marker.GetColumns ()), blocks, linkCounts);
+                        AddBlocks (item, prefix + marker, continuation + new string (' ', marker.GetColumns ()), blocks, linkCounts);
                         prefix = blocks.Count > itemCount ? continuation : prefix;
                     }
 
