@@ -116,28 +116,21 @@ internal sealed class MarkdownTableCellContent
 
                     break;
 
-                case LiteralInline literal:
-                    runs.Add (new (literal.Content.ToString (), url, identity));
+                default:
+                    string? text = inline switch
+                                   {
+                                       LiteralInline literal => literal.Content.ToString (),
+                                       CodeInline code => code.Content,
+                                       LineBreakInline => " ",
+                                       HtmlEntityInline entity => entity.Transcoded.ToString (),
+                                       HtmlInline html => html.Tag,
+                                       _ => null
+                                   };
 
-                    break;
-
-                case CodeInline code:
-                    runs.Add (new (code.Content, url, identity));
-
-                    break;
-
-                case LineBreakInline:
-                    runs.Add (new (" ", url, identity));
-
-                    break;
-
-                case HtmlEntityInline entity:
-                    runs.Add (new (entity.Transcoded.ToString (), url, identity));
-
-                    break;
-
-                case HtmlInline html:
-                    runs.Add (new (html.Tag, url, identity));
+                    if (text is not null)
+                    {
+                        runs.Add (new (text, url, identity));
+                    }
 
                     break;
             }
