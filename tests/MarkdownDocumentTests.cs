@@ -1,6 +1,7 @@
 /*
- * Tables read from a Markdown document: a pipe table inside a block quote and a grid table with
- * spanned cells, built into TableData and serialized back to their source.
+ * Tables read from a Markdown document: a pipe table inside a block quote, with a bracket that starts
+ * no link and a row with a cell too many, and a grid table with spanned cells, built into TableData
+ * and serialized back to their source.
  */
 using Markdig;
 using Markdig.Extensions.Tables;
@@ -12,7 +13,7 @@ namespace Core.Tests;
 
 public class MarkdownDocumentTests
 {
-    private const string Pipe = "| Name | Value |\n|:--:|------:|\n| a \\| b | `x` |";
+    private const string Pipe = "| Name | Value |\n|:--:|------:|\n| a \\| b | `x` |\n| see [log][1] | [WIP |\n| 1 | 2 | 3 |";
 
     private const string Grid = """
                                 +-------+-------+
@@ -41,9 +42,9 @@ public class MarkdownDocumentTests
         Assert.False (pipe.HasRowSeparators);
         Assert.Equal ([(Alignment.Center, 25.0), (Alignment.End, 75.0)], pipe.Columns.Select (column => (column.Alignment, Math.Round (column.PreferredWidthPercentage!.Value))));
         Assert.Equal (["Name", "Value"], pipe.Headers);
-        Assert.Equal ([["a \\| b", "`x`"]], pipe.Rows);
-        Assert.Equal ([true, false], pipe.TableRows.Select (row => row.IsHeader));
-        Assert.Equal (Pipe, MarkdownTableSerializer.Serialize (new (pipe)));
+        Assert.Equal ([["a \\| b", "`x`"], ["see [log][1]", "[WIP"], ["1", "2"]], pipe.Rows);
+        Assert.Equal ([true, false, false, false], pipe.TableRows.Select (row => row.IsHeader));
+        Assert.Equal (Pipe.Replace (" 3 |", string.Empty), MarkdownTableSerializer.Serialize (new (pipe)));
 
         TableData grid = tables [1];
         Assert.Equal (Grid, grid.OriginalSource);

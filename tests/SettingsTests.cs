@@ -37,6 +37,7 @@ public class SettingsTests
         Assert.Equal (Alignment.Center, MessageBoxSettings.Default.DefaultButtonAlignment);
         Assert.Equal (Key.F10 with { Shift = true }, PopoverMenuSettings.Default.DefaultKey);
         Assert.NotEqual (Key.F10, PopoverMenuSettings.Default.DefaultKey);
+        Assert.Equal ("Shift+F10", Key.F10.WithShift.ToString ());
     }
 
     [Fact]

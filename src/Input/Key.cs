@@ -18,4 +18,7 @@ public sealed record Key (string Name, bool Shift = false)
     /// <summary>Gets this key with Shift held.</summary>
     [JsonIgnore]
     public Key WithShift => this with { Shift = true };
+
+    /// <summary>Returns the key's name, with "Shift+" before it when Shift is held, such as "Shift+F10".</summary>
+    public override string ToString () => Shift ? $"Shift+{Name}" : Name;
 }

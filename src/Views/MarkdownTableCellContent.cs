@@ -105,6 +105,13 @@ internal sealed class MarkdownTableCellContent
 
                     break;
 
+                case DelimiterInline delimiter:
+                    // A "[" that starts no link stays a delimiter that holds the text after it.
+                    runs.Add (new (delimiter.ToLiteral (), url, identity));
+                    AddRuns (delimiter, url, identity, runs, linkCounts);
+
+                    break;
+
                 case ContainerInline child:
                     AddRuns (child, url, identity, runs, linkCounts);
 

@@ -3,6 +3,7 @@
  * document. For pipe tables, Headers and Rows hold each row's cell Markdown, one per column.
  */
 using Markdig.Extensions.Tables;
+using Markdig.Syntax;
 
 namespace Terminal.Gui.Views;
 
@@ -76,7 +77,8 @@ public sealed class TableData
         {
             var cells = new List<TableCellData> ();
 
-            foreach (TableCell cell in row.OfType<TableCell> ())
+            // Cells past the last column, as in a pipe row with more cells than the header, are ignored.
+            foreach (TableCell cell in row.OfType<TableCell> ().Take (table.ColumnDefinitions.Count))
             {
                 if (isGrid)
                 {
@@ -86,8 +88,10 @@ public sealed class TableData
                 }
                 else
                 {
-                    // A pipe cell lies on one line of the document; Markdig pads a short row with empty cells.
-                    cells.Add (new (cells.Count, cell.Span.Length > 0 ? source [cell.Span.Start..(cell.Span.End + 1)].Trim () : string.Empty));
+                    // A pipe cell lies on one line of the document; Markdig pads a short row with empty cells. Its
+                    // span may end at a "[" that starts no link, so the cell runs to the furthest end of its inlines.
+                    var end = cell.Descendants ().Append (cell).Max (node => node.Span.End);
+                    cells.Add (new (cells.Count, cell.Span.Length > 0 ? source [cell.Span.Start..(end + 1)].Trim () : string.Empty));
                 }
             }
 
