@@ -88,10 +88,9 @@ public class MarkdownTableTests
         Assert.Equal (("/x", 1), (cell.Blocks [1].Runs [0].Url, cell.Blocks [1].Runs [0].LinkIdentity));
         Assert.Equal (-1, cell.Blocks [1].Runs [^1].LinkIdentity);
         Assert.Equal (1, cell.Blocks [^1].Runs [0].ToStyledSegment ().LinkIdentity);
-        // A bracket that starts no link keeps its text.
-        Assert.Equal (
-                      ["see [draft", "[log][1]"],
-                      new [] { "see [draft", "[log][1]" }.Select (markdown => string.Concat (new MarkdownTableCellContent (0, new (0, markdown)).Blocks.Single ().Runs.Select (run => run.Text))));
+        // A bracket that starts no link keeps its text as written.
+        string [] written = ["see [draft", "[log][1]"];
+        Assert.Equal (written, written.Select (markdown => string.Concat (new MarkdownTableCellContent (0, new (0, markdown)).Blocks.Single ().Runs.Select (run => run.Text))));
     }
 
     [Fact]
