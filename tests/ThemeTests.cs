@@ -26,6 +26,28 @@ public class ThemeTests
         Assert.NotNull (ThemeCatalog.Find (config, "Default"));
         Assert.Null (ThemeCatalog.Find (Themes ("Dark"), "Default"));
         Assert.Null (ThemeCatalog.Find (config, "Blue"));
+
+        // Two threads that both miss the cache for one configuration get the same names.
+        var gated = new ConfigurationBuilder ().Add (new GatedSource ()).Build ();
+        var both = Task.WhenAll (Task.Run (() => ThemeCatalog.GetNames (gated)), Task.Run (() => ThemeCatalog.GetNames (gated))).Result;
+        Assert.All (both, names => Assert.Equal (["Default", "Dark"], names));
+    }
+
+    /// <summary>Holds one theme, and lets its children be listed only once two callers are listing them.</summary>
+    private sealed class GatedSource : ConfigurationProvider, IConfigurationSource
+    {
+        private readonly Barrier _gate = new (2);
+
+        public GatedSource () => Data ["Themes:Dark:Color"] = "x";
+
+        public IConfigurationProvider Build (IConfigurationBuilder builder) => this;
+
+        public override IEnumerable<string> GetChildKeys (IEnumerable<string> earlierKeys, string? parentPath)
+        {
+            _gate.SignalAndWait ();
+
+            return base.GetChildKeys (earlierKeys, parentPath);
+        }
     }
 
     [Fact]

@@ -55,7 +55,7 @@ internal static class ThemeCatalog
         names.Insert (0, "Default");
 
         IReadOnlyList<string> result = names.AsReadOnly ();
-        _nameCache.Add (config, result);
+        _nameCache.TryAdd (config, result);
 
         return result;
     }
