@@ -33,23 +33,6 @@ public class ThemeTests
         Assert.All (both, names => Assert.Equal (["Default", "Dark"], names));
     }
 
-    /// <summary>Holds one theme, and lets its children be listed only once two callers are listing them.</summary>
-    private sealed class GatedSource : ConfigurationProvider, IConfigurationSource
-    {
-        private readonly Barrier _gate = new (2);
-
-        public GatedSource () => Data ["Themes:Dark:Color"] = "x";
-
-        public IConfigurationProvider Build (IConfigurationBuilder builder) => this;
-
-        public override IEnumerable<string> GetChildKeys (IEnumerable<string> earlierKeys, string? parentPath)
-        {
-            _gate.SignalAndWait ();
-
-            return base.GetChildKeys (earlierKeys, parentPath);
-        }
-    }
-
     [Fact]
     public void Theme_SwitchesToAConfiguredThemeOnce_AndRefusesUnknownNames ()
     {
@@ -75,6 +58,23 @@ public class ThemeTests
         {
             ThemeChanges.ThemeChanged -= handler;
             ThemeSettings.Defaults = new ();
+        }
+    }
+
+    /// <summary>Holds one theme, and lets its children be listed only once two callers are listing them.</summary>
+    private sealed class GatedSource : ConfigurationProvider, IConfigurationSource
+    {
+        private readonly Barrier _gate = new (2);
+
+        public GatedSource () => Data ["Themes:Dark:Color"] = "x";
+
+        public IConfigurationProvider Build (IConfigurationBuilder builder) => this;
+
+        public override IEnumerable<string> GetChildKeys (IEnumerable<string> earlierKeys, string? parentPath)
+        {
+            _gate.SignalAndWait ();
+
+            return base.GetChildKeys (earlierKeys, parentPath);
         }
     }
 }
