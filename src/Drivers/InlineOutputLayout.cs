@@ -128,10 +128,10 @@ internal sealed class InlineOutputLayout
                 if (line.Text [offset] == '\t')
                 {
                     // Tab stops restart at each wrapped row. Example: width 5, column 3 gives
-                    // width8 = 8, so one extra row and the column ends at 3.
-                    int width8 = column + 8 - column % 8;
-                    rows = checked (rows + (width8 - 1) / width);
-                    column = (width8 - 1) % width + 1;
+                    // nextTabStop = 8, so one extra row and the column ends at 3.
+                    int nextTabStop = column + 8 - column % 8;
+                    rows = checked (rows + (nextTabStop - 1) / width);
+                    column = (nextTabStop - 1) % width + 1;
                     offset += elementLength;
 
                     continue;

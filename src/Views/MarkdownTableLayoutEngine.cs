@@ -66,16 +66,16 @@ internal static class MarkdownTableLayoutEngine
                                                         .ThenBy (static cell => cell.Row)
                                                         .ThenBy (static cell => cell.Definition.ColumnIndex))
         {
-            var last = cell.Row + cell.Definition.RowSpan;
+            var end = cell.Row + cell.Definition.RowSpan;
             // Lines available to the cell: the heights of its rows plus the separator lines inside
             // the span. For example, two rows of height 1 with a separator between give 3, so a
             // 5-line cell adds 2, one per row.
-            var separatorRows = Enumerable.Range (cell.Row, cell.Definition.RowSpan)
-                                          .Sum (row => heights [row]);
+            var availableLines = Enumerable.Range (cell.Row, cell.Definition.RowSpan)
+                                           .Sum (row => heights [row]);
 
-            separatorRows += Enumerable.Range (cell.Row + 1, cell.Definition.RowSpan - 1)
-                                       .Count (row => separators [row]);
-            DistributeDeficit (heights, cell.Row, last, laidOut [cell].Count - separatorRows);
+            availableLines += Enumerable.Range (cell.Row + 1, cell.Definition.RowSpan - 1)
+                                        .Count (row => separators [row]);
+            DistributeDeficit (heights, cell.Row, end, laidOut [cell].Count - availableLines);
         }
 
         var rowTop = new int [rowCount];
