@@ -13,7 +13,7 @@ public class ThemeTests
         new ConfigurationBuilder ().AddInMemoryCollection (names.Select (name => new KeyValuePair<string, string?> ($"Themes:{name}:Color", "x"))).Build ();
 
     [Fact]
-    public void Catalog_ListsResolvesAndFindsThemesCaseInsensitively ()
+    public async Task Catalog_ListsResolvesAndFindsThemesCaseInsensitively ()
     {
         IConfiguration config = Themes ("Dark", "DEFAULT", "Light");
 
@@ -29,7 +29,7 @@ public class ThemeTests
 
         // Two threads that both miss the cache for one configuration get the same names.
         var gated = new ConfigurationBuilder ().Add (new GatedSource ()).Build ();
-        var both = Task.WhenAll (Task.Run (() => ThemeCatalog.GetNames (gated)), Task.Run (() => ThemeCatalog.GetNames (gated))).Result;
+        var both = await Task.WhenAll (Task.Run (() => ThemeCatalog.GetNames (gated)), Task.Run (() => ThemeCatalog.GetNames (gated)));
         Assert.All (both, names => Assert.Equal (["Default", "Dark"], names));
     }
 
